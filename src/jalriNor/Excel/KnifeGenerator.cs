@@ -1,0 +1,18 @@
+using jalriNor.Datas.Sqlites;
+using jalriNor.Datas.Sqlites.Orm;
+using jalriNor.Datas.Sqlites.Orm.TypeGenerators;
+using jalriNor.Excel.Excels;
+
+namespace jalriNor.Excel
+{
+    public partial class KnifeGenerator : Generator
+    {
+        /// <summary>
+        /// Parameterless constructor; all setup is left to the Generator base constructor.
+        /// </summary>
+        public KnifeGenerator()
+            : base()
+        {
+        }
+    }
+}
