@@ -1,33 +1,10 @@
 using UnityEngine;
-using jalriNor.Unity.Scenes.UI;
 using jalriNor.Unity;
 using jalriNor.Unity.Scenes;
-using jalriNor.Cs.Singleton;
 using jalriNor.Cs;
 using jalriNor.Datas.Sqlites.Orm;
-using jalriNor.Unity.Controls;
 using jalriNor.Legion;
 using jalriNor.Excel;
-using jalriNor.Unity.Controls.ABs;
-using jalriNor.Unity.Controls.Contents;
-using jalriNor.Unity.Controls.Contents.Celements;
-using jalriNor.Unity.Controls.Navigations;
-using jalriNor.Unity.Controls.Labels;
-using jalriNor.Unity.Controls.Controls;
-using jalriNor.Unity.Controls.Inputs;
-using jalriNor.Unity.Controls.Displays;
-using jalriNor.Unity.Controls.Jpegs;
-using jalriNor.Unity.Controls.Previews;
-using jalriNor.Unity.Controls.Promotions;
-using jalriNor.Unity.Controls.Lists;
-using jalriNor.Datas.Cores.Utils;
-using jalriNor.Unity.Scenes.UI.Windows;
-using jalriNor.Datas.Texts.Json;
-using jalriNor.Unity.Scenes.UI.Windows.Dialogs.Excels;
-using jalriNor.Unity.Maths;
-using jalriNor.Sdk;
-using jalriNor.Sdk.Flurry;
-using console2ugui;
 
 /// <summary>
 /// Base hooks for a game mode; subclasses override what they need.

@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using yX.Cs;
-using yX.Unity;
+using jalriNor.Cs;
+using jalriNor.Unity;
 using jalriNor.Legion;
-using yX.Utils;
 
 /// <summary>
 /// Base for swipe input: it records finger down and up in screen space and hands the pair to

@@ -60,7 +60,7 @@ public class AbsKnife : AbsItem
 				// The remainder is carried over, but the following Rotate call resets currentTime
 				// to 0 and discards it.
 				currentTime -= rotateTime;
-				yX.Unity.SingletonScript<GameManager>.Instance.OnRotate(this);
+				jalriNor.Unity.SingletonScript<GameManager>.Instance.OnRotate(this);
 				Rotate(true, angularVelocityZ);
 			}
 		}

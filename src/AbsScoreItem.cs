@@ -1,6 +1,6 @@
 using UnityEngine;
 using jalriNor.Legion;
-using yX.Cs;
+using jalriNor.Cs;
 
 /// <summary>
 /// Target that scores once until Reset; Score posts it to GameManager and to the event bus.
@@ -26,7 +26,7 @@ public abstract class AbsScoreItem : AbsItem
 		if(!scored)
 		{
 			scored = true;
-			yX.Unity.SingletonScript<GameManager>.Instance.OnScore(this);
+			jalriNor.Unity.SingletonScript<GameManager>.Instance.OnScore(this);
 			Singleton<DoodleLegion>.Instance.EventPost(this);
 		}
 	}

@@ -1,9 +1,7 @@
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Legion;
-using jalriNor.Legion.Commands;
-using jalriNor.Legion.Components.Common;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// A resting base for the knife: it parks the knife kinematically and fails the round when a knife

@@ -3,19 +3,11 @@ using jalriNor.Unity.Scenes;
 using jalriNor.Unity;
 using jalriNor.Cs;
 using jalriNor.Legion;
-using jalriNor.Unity.ScriptableObjects;
-using jalriNor.Datas.Cores.Utils;
-using jalriNor.Datas.Cores.Utils.ABs;
-using jalriNor.Unity.Utils;
 
 
-using jalriNor.Cs.Singletons;
-using jalriNor.Cs.Singleton;
-using jalriNor.Sdk.Flurry;
 using jalriNor.Achievements;
 
 using jalriNor.Datas.Sqlites.Orm;
-using jalriNor.Datas.Excel;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 using jalriNor.Excel;
 

@@ -4,7 +4,6 @@ using UnityEngine;
 using jalriNor.Achievements;
 using jalriNor.Cs;
 using jalriNor.Excel;
-using jalriNor.Export;
 using jalriNor.UI;
 using jalriNor.Unity;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using jalriNor.Cs;
 using jalriNor.Excel;
-using jalriNor.Export;
 using jalriNor.Legion;
 using jalriNor.Legion.UI;
 using jalriNor.UI;

@@ -88,7 +88,7 @@ public class EffectManager : SingletonScript<EffectManager>
     /// <summary>
     /// Skipped entirely on low-end devices.
     /// </summary>
-    public void Play(string effectType, Vector3 position, Vector3 euler, Transform parent = null, float time = 1f)
+    public void Play(string effectType, Vector3 position, Vector3 euler = default(Vector3), Transform parent = null, float time = 1f)
     {
         if (SysInfoManager.IsSysLevelHighOrMid)
         {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Scoring target for flip mode: a landing scores only when the knife is within its allowed left

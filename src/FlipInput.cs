@@ -1,9 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Legion;
-using yX.Utils;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Flip mode: a swipe becomes a ballistic throw that reaches the swipe's end point after 0.3 s,

@@ -2,26 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using jalriNor.Datas.Excel;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
 using jalriNor.Datas.Sqlites.Orm;
-using jalriNor.Datas.Sqlites.Orm.Data;
 using jalriNor.Datas.Sqlites.YxSqlite;
 using jalriNor.Unity;
 using jalriNor.Unity.Scenes;
-using jalriNor.Unity.ScriptableObjects;
-using console2ugui;
-using jalriNor.Unity.Exceptions;
-using jalriNor.Unity.Utils;
 
 using jalriNor.Cs;
-using jalriNor.Datas.Cores.Utils;
-using jalriNor.Cs.Singletons;
 using jalriNor.Legion;
 using jalriNor.Excel;
 
 
-using jalriNor.Unity.Scenes.UI.Windows;
 
 /// <summary>
 /// Lazily created singleton over the game's SQLite database.

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using AniType = AbsFlipItem.AniType;
 using jalriNor.Cs;
 using jalriNor.Excel;
 using jalriNor.Legion.Routers.Common;
 using jalriNor.Unity;
-using jalriNor.Unity.Events;
-using jalriNor.Excel.Watchers;
 using jalriNor.Unity.GameObjects;
 using jalriNor.Legion;
 

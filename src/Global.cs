@@ -1,21 +1,14 @@
 using UnityEngine;
 using System.Collections;
-using yX.Cs;
-using yX.Dev;
+using jalriNor.Cs;
 using jalriNor.Excel;
 using jalriNor.Legion;
-using jalriNor.Legion.Commands;
-using jalriNor.Legion.Commands.Common;
-using jalriNor.Legion.Components;
-using jalriNor.Legion.Components.Common;
 using jalriNor.Legion.Routers;
 using jalriNor.Legion.Routers.Common;
-using jalriNor.Legion.States;
-using yX.Unity;
-using yX.Unity.Dev;
-using yX.Async;
+using jalriNor.Unity;
+using jalriNor.Async;
 using System.Collections.Generic;
-using yX.Unity.Scenes;
+using jalriNor.Unity.Scenes;
 
 /// <summary>
 /// Scene-wide bootstrap singleton: only the first instance runs the startup coroutine, which

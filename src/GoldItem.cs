@@ -1,7 +1,7 @@
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Legion;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// A coin pickup hit by the knife's trigger colliders; one coin and a bundle play different sound

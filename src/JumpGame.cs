@@ -5,7 +5,7 @@ using jalriNor.Unity;
 using jalriNor.Legion.Routers.Common;
 using jalriNor.Cs;
 using System.Collections.Generic;
-using GameObjectRecycle;
+using static GameObjectRecycle;
 
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Jump mode: the same 0.3 s ballistic throw as flip mode, but with a fixed spin of 10 rad/s and a
@@ -24,13 +24,13 @@ public class JumpInput : AbsInput
 		if(distance < 30f && distance/Screen.height < 0.05f) return;
 		
 		Vector3 fromPosition = knife.transform.position;
-		Vector2 screenFromPosition = yX.Unity.SingletonScript<CameraManager>.Instance.WorldToScreenPoint(knife.transform.position);
+		Vector2 screenFromPosition = jalriNor.Unity.SingletonScript<CameraManager>.Instance.WorldToScreenPoint(knife.transform.position);
 		
 		Vector2 relaVector = screenTo - screenFrom;
 		
 		Vector2 worldTargetPosition = screenFromPosition + relaVector;
 		
-		Vector3 worldTargetPosition3 = yX.Unity.SingletonScript<CameraManager>.Instance.ScreenToHitWorldPoint(worldTargetPosition);
+		Vector3 worldTargetPosition3 = jalriNor.Unity.SingletonScript<CameraManager>.Instance.ScreenToHitWorldPoint(worldTargetPosition);
 		
 		Vector3 velocity = worldTargetPosition3 - fromPosition;
 		
@@ -47,7 +47,7 @@ public class JumpInput : AbsInput
 		knifeGo.rigidbody.useGravity = true;
 		knifeGo.rigidbody.velocity = newVelocity;
 		// Colliders turn solid after 0.05 s, much sooner than in flip mode.
-		yX.Unity.SingletonScript<Handler>.Instance.HandleDelay(()=>
+		jalriNor.Unity.SingletonScript<Handler>.Instance.HandleDelay(()=>
 		{
 			knife.SetColliderIsTrigger(false);
 		},0.05f);
@@ -67,11 +67,11 @@ public class JumpInput : AbsInput
 			knife.weaponTrail.enabled = true;
 			knife.weaponTrail.SetTime(1.2f, 0f, 1);
 		}
-		yX.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("flip", false);
+		jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("flip", false);
 
 		// This assumes the current game is a JumpGame; in any other mode the cast yields null and
 		// the next line throws.
-		JumpGame jumpGame = yX.Unity.SingletonScript<GameManager>.Instance.currentGame as JumpGame;
+		JumpGame jumpGame = jalriNor.Unity.SingletonScript<GameManager>.Instance.currentGame as JumpGame;
 
 		BoardScoreItem lastScoreItem = jumpGame.lastScoreItem;
 		if(lastScoreItem != null)

@@ -2,7 +2,6 @@ using UnityEngine;
 using jalriNor.Cs;
 using jalriNor.Devs;
 using jalriNor.Excel;
-using jalriNor.Export;
 using jalriNor.Legion;
 using jalriNor.Legion.UI;
 

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Excel;
 using jalriNor.Legion;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Bridges native callbacks (ad close, purchase, server time) into game state. It subscribes in

@@ -1,9 +1,9 @@
 using System;
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Legion;
-using yX.Unity;
-using yX.Unity.GameObjects;
+using jalriNor.Unity;
+using jalriNor.Unity.GameObjects;
 
 /// <summary>
 /// Main menu state. It owns the top bar and the main panel, pulses the slot and gift buttons when
@@ -266,13 +266,13 @@ public class MainState : jalriNor.Legion.UI.AbsNGUIPanelState
                 Singleton<DoodleLegion>.Instance.UINext<OptionState>(new object[0]);
                 break;
             case "main_page_left":
-                // Steps back and wraps around. From 0 the result is (0 - 1 + 3) % 3 = 2.
-                Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index - 1 + 3) % 3;
+                // Steps back and wraps around the modes GameManager holds. From 0 with four modes the result is 3.
+                Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index - 1 + SingletonScript<GameManager>.Instance.games.Count) % SingletonScript<GameManager>.Instance.games.Count;
                 SingletonScript<GameManager>.Instance.ChangeGame(Singleton<GameContext>.Instance.default_game_index);
                 break;
             case "main_page_right":
-                // Steps forward and wraps around. From 2 the result is (2 + 1) % 3 = 0.
-                Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index + 1) % 3;
+                // Steps forward and wraps around. From the last mode the result is 0.
+                Singleton<GameContext>.Instance.default_game_index = (Singleton<GameContext>.Instance.default_game_index + 1) % SingletonScript<GameManager>.Instance.games.Count;
                 SingletonScript<GameManager>.Instance.ChangeGame(Singleton<GameContext>.Instance.default_game_index);
                 break;
         }
@@ -297,11 +297,11 @@ public class MainState : jalriNor.Legion.UI.AbsNGUIPanelState
     /// Back from the main menu always goes to QuitState, whatever state was stored. The setter
     /// still stores the value in the base class.
     /// </summary>
-    public override yX.UI.IUIState LastState
+    public override jalriNor.UI.IUIState LastState
     {
         get
         {
-            return (yX.UI.IUIState)SingletonScript<NGUIManager>.Instance.GetState<QuitState>();
+            return (jalriNor.UI.IUIState)SingletonScript<NGUIManager>.Instance.GetState<QuitState>();
         }
         set
         {

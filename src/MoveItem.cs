@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// A base that either tweens once or ping-pongs along y; on low-end devices it snaps straight to

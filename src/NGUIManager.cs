@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 using jalriNor.Legion;
-using yX.Unity;
+using jalriNor.Unity;
 using jalriNor.Legion.UI;
-using yX.UI;
+using jalriNor.UI;
 public class NGUIManager : AbsUIManager<NGUIManager>
 {
     public string defaultLoading = "Main";
@@ -88,7 +88,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
     {
         // The keys are copied to an array first, because RemoveState changes the dictionary while
         // this loop runs.
-        foreach (string key in System.Linq.Enumerable.ToArray<string>((IEnumerable<string>)((yX.UI.AbsUIManager<NGUIManager>)this).uiStates.Keys))
+        foreach (string key in System.Linq.Enumerable.ToArray<string>((IEnumerable<string>)((jalriNor.UI.AbsUIManager<NGUIManager>)this).uiStates.Keys))
         {
             jalriNor.Legion.UI.AbsNGUIState nguiState = (jalriNor.Legion.UI.AbsNGUIState)this.GetState(key);
             if (!(nguiState is LoadingState))
@@ -109,7 +109,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
         this.init = true;
         this.nguiRootHolder = new jalriNor.Legion.UI.NGUIRootHolder("UI Root");
         this.uiCamera = this.nguiRootHolder.go.GetComponentInChildren<Camera>();
-        this.uiStates = new Dictionary<string, yX.UI.IUIState>();
+        this.uiStates = new Dictionary<string, jalriNor.UI.IUIState>();
     }
 
     public override bool IsLocked
@@ -145,12 +145,12 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 
     public void Next<T>(params object[] messages)
     {
-        this.Next(((yX.UI.AbsUIManager<NGUIManager>)this).name, messages);
+        this.Next(((jalriNor.UI.AbsUIManager<NGUIManager>)this).name, messages);
     }
 
     public override IUIState GetState(string key)
     {
-        yX.UI.IUIState uiState = base.GetState(key);
+        jalriNor.UI.IUIState uiState = base.GetState(key);
         if (uiState == null)
         {
             // A missing state is created by reflection from its key, which is the class name.
@@ -161,14 +161,14 @@ public class NGUIManager : AbsUIManager<NGUIManager>
         return uiState;
     }
 
-    public T GetState<T>() where T : yX.UI.IUIState
+    public T GetState<T>() where T : jalriNor.UI.IUIState
     {
         return (T)this.GetState(typeof(T).Name);
     }
 
     public override void Next(string key, params object[] messages)
     {
-        yX.UI.IUIState uiState = this.GetState(key);
+        jalriNor.UI.IUIState uiState = this.GetState(key);
         if (uiState == null)
             this.AddState(Activator.CreateInstance(Type.GetType(key)) as jalriNor.Legion.UI.AbsNGUIState);
         base.Next(key, messages);
@@ -177,9 +177,9 @@ public class NGUIManager : AbsUIManager<NGUIManager>
     public override void Last(string key = null, params object[] messages)
     {
         string str = key;
-        if (string.IsNullOrEmpty(str) && ((yX.UI.AbsUIManager<NGUIManager>)this).CurrentState != null && ((yX.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState != null)
-            str = ((yX.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState.Key();
-        yX.UI.IUIState uiState = this.GetState(str);
+        if (string.IsNullOrEmpty(str) && ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState != null && ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState != null)
+            str = ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState.Key();
+        jalriNor.UI.IUIState uiState = this.GetState(str);
         if (uiState == null)
             this.AddState(Activator.CreateInstance(Type.GetType(str)) as jalriNor.Legion.UI.AbsNGUIState);
         base.Last(str, messages);
@@ -187,7 +187,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 
     public void AddState(jalriNor.Legion.UI.AbsNGUIState nguiState)
     {
-        ((yX.UI.AbsUIManager<NGUIManager>)this).uiStates[((object)nguiState).GetType().Name] = (IUIState)nguiState;
+        ((jalriNor.UI.AbsUIManager<NGUIManager>)this).uiStates[((object)nguiState).GetType().Name] = (IUIState)nguiState;
         nguiState.go.transform.parent = this.nguiRootHolder.GetRootTransform();
         nguiState.go.transform.localScale = Vector3.one;
         nguiState.go.transform.localPosition = Vector3.one;
@@ -199,6 +199,6 @@ public class NGUIManager : AbsUIManager<NGUIManager>
     public void RemoveState(jalriNor.Legion.UI.AbsNGUIState nguiState)
     {
         nguiState.Destroy();
-        ((yX.UI.AbsUIManager<NGUIManager>)this).uiStates.Remove(((object)nguiState).GetType().Name);
+        ((jalriNor.UI.AbsUIManager<NGUIManager>)this).uiStates.Remove(((object)nguiState).GetType().Name);
     }
 }

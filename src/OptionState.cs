@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using yX.Cs;
+using jalriNor.Cs;
 
 /// <summary>
 /// Settings screen. It shows an on/off pair for sound and for notifications, and it follows the

@@ -1,8 +1,8 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Unity.GameObjects;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.Unity.GameObjects;
+using jalriNor.Unity;
+using jalriNor.UI;
 using jalriNor.Legion;
 using jalriNor.Legion.UI;
 using System.Collections;
@@ -62,6 +62,7 @@ public class PlayingState : AbsNGUIPanelState
 		Singleton<GameContext>.Instance.RegisterKvListener<int>("ST_MAX_SCORE_JUMP", OnScore);
 		Singleton<GameContext>.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FRUITS_SHOOT", OnScore);
 		Singleton<GameContext>.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FRUITS_SLICE", OnScore);
+		Singleton<GameContext>.Instance.RegisterKvListener<int>("ST_MAX_SCORE_FLIP", OnScore);
 		
 		Singleton<GameContext>.Instance.RegisterKvListener<int>("OG_SUCCESS_COUNT", OnScore);
 		
@@ -119,6 +120,7 @@ public class PlayingState : AbsNGUIPanelState
 		Singleton<GameContext>.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_JUMP", OnScore);
 		Singleton<GameContext>.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FRUITS_SHOOT", OnScore);
 		Singleton<GameContext>.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FRUITS_SLICE", OnScore);
+		Singleton<GameContext>.Instance.UnregisterKvListener<int>("ST_MAX_SCORE_FLIP", OnScore);
 		
 		Singleton<GameContext>.Instance.UnregisterKvListener<int>("OG_SUCCESS_COUNT", OnScore);
 		
@@ -428,7 +430,6 @@ public class PlayingState : AbsNGUIPanelState
 			}
 		}
 		break;
-		// This key is not registered in Init, so this case only runs if another path delivers it.
 		case "ST_MAX_SCORE_FLIP":
 		{
 			if(SingletonScript<GameManager>.Instance.currentGame is FlipGame)

@@ -1,7 +1,7 @@
 using UnityEngine;
-using yX.Cs;
-using yX.Unity;
-using yX.UI;
+using jalriNor.Cs;
+using jalriNor.Unity;
+using jalriNor.UI;
 using jalriNor.Legion;
 using jalriNor.Legion.UI;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// In shoot-fruits mode any knife touching the base fails the round, whatever its angle.

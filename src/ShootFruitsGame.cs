@@ -4,7 +4,7 @@ using jalriNor.Excel;
 using jalriNor.Unity;
 using jalriNor.Legion.Routers.Common;
 using jalriNor.Cs;
-using GameObjectRecycle;
+using static GameObjectRecycle;
 
 /// <summary>
 /// Game mode where the knife is shot at a stack of fruit on a post. Its lifecycle matches JumpGame:

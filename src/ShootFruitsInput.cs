@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using yX.Unity;
+using jalriNor.Unity;
 
 /// <summary>
 /// Shoot-fruits mode: the same 0.3 s ballistic throw, spinning at a fixed 20 rad/s.
@@ -21,13 +21,13 @@ public class ShootFruitsInput : AbsInput
 		if(distance < 30f && distance/Screen.height < 0.05f) return;
 		
 		Vector3 fromPosition = knife.transform.position;
-		Vector2 screenFromPosition = yX.Unity.SingletonScript<CameraManager>.Instance.WorldToScreenPoint(knife.transform.position);
+		Vector2 screenFromPosition = jalriNor.Unity.SingletonScript<CameraManager>.Instance.WorldToScreenPoint(knife.transform.position);
 		
 		Vector2 relaVector = screenTo - screenFrom;
 		
 		Vector2 worldTargetPosition = screenFromPosition + relaVector;
 		
-		Vector3 worldTargetPosition3 = yX.Unity.SingletonScript<CameraManager>.Instance.ScreenToHitWorldPoint(worldTargetPosition);
+		Vector3 worldTargetPosition3 = jalriNor.Unity.SingletonScript<CameraManager>.Instance.ScreenToHitWorldPoint(worldTargetPosition);
 		
 		Vector3 velocity = worldTargetPosition3 - fromPosition;
 		
@@ -44,7 +44,7 @@ public class ShootFruitsInput : AbsInput
 		knifeGo.rigidbody.useGravity = true;
 		knifeGo.rigidbody.velocity = newVelocity;
 
-		yX.Unity.SingletonScript<Handler>.Instance.HandleDelay(()=>
+		jalriNor.Unity.SingletonScript<Handler>.Instance.HandleDelay(()=>
 		{
 			knife.SetColliderIsTrigger(false);
 		},0.05f);
@@ -63,7 +63,7 @@ public class ShootFruitsInput : AbsInput
 			knife.weaponTrail.enabled = true;
 			knife.weaponTrail.SetTime(1.2f, 0f, 1);
 		}
-		yX.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("flip", false);
+		jalriNor.Unity.SingletonScript<SoundManager>.Instance.PlayEffect("flip", false);
 	}
 	
 	public override IEnumerator ShowTutorialC ()

@@ -18,7 +18,7 @@ public class SlotState : AbsNGUIPanelState
 	public KnifeInfo knifeInfo;
 	public TweenStretchRelative slotTween;
 	/// <summary>
-	/// Counts duplicate results in a row; after five of them the next spin calls ForceBuyNewKnife
+	/// Counts duplicate results in a row; after five of them the next spin calls ForceNewKnife
 	/// instead.
 	/// </summary>
 	private int ownedCount = 0;
@@ -90,11 +90,11 @@ public class SlotState : AbsNGUIPanelState
 							if (newKnifeInfo != null)
 							{
 								// On the sixth spin after five duplicates the result is replaced
-								// by ForceBuyNewKnife, and the counter goes back to zero.
+								// by ForceNewKnife (no second charge), and the counter goes back to zero.
 								if (ownedCount >= 5)
 								{
 									ownedCount = 0;
-									newKnifeInfo = GameData.Instance.ForceBuyNewKnife();
+									newKnifeInfo = GameData.Instance.ForceNewKnife();
 								}
 
 								SingletonScript<SoundManager>.Instance.PlayEffect("slot");

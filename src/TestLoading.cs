@@ -1,7 +1,6 @@
 using UnityEngine;
 using jalriNor.Unity;
 using jalriNor.Cs;
-using jalriNor.Cs.Differentiation;
 using jalriNor.Unity.Scenes;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using System;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
-using jalriNor.Datas.Excel;
 using jalriNor.Datas.Sqlites.Orm;
 
 namespace jalriNor.Excel

@@ -1,7 +1,5 @@
 using jalriNor.Datas.Sqlites;
 using jalriNor.Datas.Sqlites.Orm;
-using jalriNor.Datas.Sqlites.Orm.TypeGenerators;
-using jalriNor.Excel.Excels;
 
 namespace jalriNor.Excel
 {

@@ -1,7 +1,6 @@
 using System;
 using jalriNor.Cs;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
-using jalriNor.Datas.Excel;
 using jalriNor.Datas.Sqlites.Orm;
 
 namespace jalriNor.Excel

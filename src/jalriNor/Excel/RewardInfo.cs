@@ -1,10 +1,8 @@
 using System;
 using jalriNor.Datas.Sqlites.Orm.Attributes;
-using jalriNor.Datas.Excel;
 using jalriNor.Datas.Sqlites.Orm;
 using jalriNor.Unity;
 using jalriNor.Cs;
-using jalriNor.Datas.Sqlites.Orm.Data;
 
 using System.Data.SQLite;
 namespace jalriNor.Excel

@@ -1,0 +1,74 @@
+using System;
+using UnityEngine;
+using jalriNor.Legion;
+using jalriNor.UI;
+using jalriNor.Unity;
+
+namespace Player
+{
+	/// <summary>
+	/// The scenes that the engine's editor would hold: each builder makes the scene's objects with
+	/// their fields set, then activates them so that Awake sees those fields, as Unity does.
+	/// </summary>
+	public static class Scenes
+	{
+		public const string FIRST = "Start";
+
+		/// <summary>The sound names that the game plays; one AudioSource each.</summary>
+		public static readonly string[] SOUNDS = { "btn", "cheer1", "cheer2", "coin", "coins_drop", "cut_right", "cut_wrong", "flip", "fruit", "slot" };
+
+		public static void Register()
+		{
+			EngineLoop.RegisterScene(FIRST, () => Make<TestLoading>("TestLoading").gameObject.SetActive(true));
+			EngineLoop.RegisterScene("Loading", BuildLoading);
+			EngineLoop.RegisterScene("Main", BuildMain);
+		}
+
+		static T Make<T>(string name) where T : Component
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			return go.AddComponent<T>();
+		}
+
+		static void BuildLoading()
+		{
+			Handler handler = Make<Handler>("Handler");
+			NGUIManager nguiManager = Make<NGUIManager>("NGUIManager");
+			TimeProvider timeProvider = Make<TimeProvider>("TimeProvider");
+			ObjectPoolProvider objectPoolProvider = Make<ObjectPoolProvider>("ObjectPoolProvider");
+			SoundManager soundManager = Make<SoundManager>("SoundManager");
+			foreach (string sound in SOUNDS)
+			{
+				GameObject source = new GameObject(sound);
+				source.transform.parent = soundManager.transform;
+				AudioSource audioSource = source.AddComponent<AudioSource>();
+				audioSource.clip = new AudioClip(sound, 0.5f);
+				soundManager.audioSources.Add(audioSource);
+			}
+			Component[] others = { Make<UnityHandler>("UnityHandler"), Make<UIActionHandler>("UIActionHandler"), Make<UISoundHandler>("UISoundHandler"), Make<KnifeUnityHandler>("KnifeUnityHandler") };
+			Global global = Make<Global>("Global");
+			global.handler = handler;
+			global.nguiManager = nguiManager;
+			global.timeProvider = timeProvider;
+			global.objectPoolProvider = objectPoolProvider;
+			Component[] ordered = { handler, nguiManager, timeProvider, objectPoolProvider, soundManager };
+			foreach (Component c in ordered) c.gameObject.SetActive(true);
+			foreach (Component c in others) c.gameObject.SetActive(true);
+			global.gameObject.SetActive(true);
+		}
+
+		static void BuildMain()
+		{
+			CameraManager cameraManager = Make<CameraManager>("CameraManager");
+			GameObject cameraGo = new GameObject("Main Camera");
+			cameraGo.transform.parent = cameraManager.transform;
+			cameraGo.transform.position = new Vector3(0f, 1f, -6f);
+			cameraGo.transform.eulerAngles = new Vector3(5f, 0f, 0f);
+			cameraManager._camera = cameraGo.AddComponent<Camera>();
+			cameraManager._camera.fieldOfView = 60f;
+			cameraManager.gameObject.SetActive(true);
+			Make<GameManager>("GameManager").gameObject.SetActive(true);
+		}
+	}
+}
