@@ -9,7 +9,7 @@ namespace jalriNor.Excel
     /// <summary>
     /// Generator used by GameData for the game database tables; shared as a static instance there.
     /// </summary>
-    public class KnifeGenerator : Generator
+    public partial class KnifeGenerator : Generator
     {
         public override List<GenerateInfo> GetGenerateInfos()
         {
