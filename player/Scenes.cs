@@ -46,7 +46,11 @@ namespace Player
 				audioSource.clip = new AudioClip(sound, 0.5f);
 				soundManager.audioSources.Add(audioSource);
 			}
-			Component[] others = { Make<UnityHandler>("UnityHandler"), Make<UIActionHandler>("UIActionHandler"), Make<UISoundHandler>("UISoundHandler"), Make<KnifeUnityHandler>("KnifeUnityHandler") };
+			// The game's listeners sit on the framework's handler objects, which are kept across
+			// scene loads.
+			Component[] others = { Make<UnityHandler>("UnityHandler"), Make<UIActionHandler>("UIActionHandler") };
+			others[0].gameObject.AddComponent<KnifeUnityHandler>();
+			others[1].gameObject.AddComponent<UISoundHandler>();
 			Global global = Make<Global>("Global");
 			global.handler = handler;
 			global.nguiManager = nguiManager;

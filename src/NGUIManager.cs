@@ -108,6 +108,8 @@ public class NGUIManager : AbsUIManager<NGUIManager>
             return;
         this.init = true;
         this.nguiRootHolder = new jalriNor.Legion.UI.NGUIRootHolder("UI Root");
+        // The UI root and the states under it live as long as this manager, across scene loads.
+        DontDestroyOnLoad(this.nguiRootHolder.go);
         this.uiCamera = this.nguiRootHolder.go.GetComponentInChildren<Camera>();
         this.uiStates = new Dictionary<string, jalriNor.UI.IUIState>();
     }

@@ -13,7 +13,16 @@ namespace jalriNor.Excel
     {
         public override List<GenerateInfo> GetGenerateInfos()
         {
-            return null;
+            return new List<GenerateInfo>
+            {
+                new GenerateInfo(typeof(ItemInfo), "ItemInfo.csv"),
+                new GenerateInfo(typeof(KnifeInfo), "KnifeInfo.csv"),
+                new GenerateInfo(typeof(ModeInfo), "ModeInfo.csv"),
+                new GenerateInfo(typeof(DailyRewardInfo), "DailyRewardInfo.csv"),
+                new GenerateInfo(typeof(ExchangeInfo), "ExchangeInfo.csv"),
+                new GenerateInfo(typeof(Gold), "Gold.csv"),
+                new GenerateInfo(typeof(SessionRewardInfo), "SessionRewardInfo.csv"),
+            };
         }
         /// <summary>
         /// Schema version number reported by this generator.

@@ -1,0 +1,7 @@
+namespace jalriNor.Legion.Routers.Action
+{
+	public interface IAction_Result_0
+	{
+		object ActWithResult(params object[] data);
+	}
+}

@@ -1,0 +1,7 @@
+namespace jalriNor.Legion.Routers.Action
+{
+	public interface IAction_Void_0
+	{
+		void Act(params object[] data);
+	}
+}
