@@ -65,12 +65,11 @@ namespace Player
 		static void BuildMain()
 		{
 			CameraManager cameraManager = Make<CameraManager>("CameraManager");
-			GameObject cameraGo = new GameObject("Main Camera");
-			cameraGo.transform.parent = cameraManager.transform;
-			cameraGo.transform.position = new Vector3(0f, 1f, -6f);
-			cameraGo.transform.eulerAngles = new Vector3(5f, 0f, 0f);
-			cameraManager._camera = cameraGo.AddComponent<Camera>();
-			cameraManager._camera.fieldOfView = 60f;
+			// The camera is on the manager's own object: each mode sets that pose on start, and shakes
+			// and moves go to the same transform (flip's pose first).
+			cameraManager.transform.position = new Vector3(0f, 1.04512f, -7.420874f);
+			cameraManager._camera = cameraManager.gameObject.AddComponent<Camera>();
+			cameraManager._camera.fieldOfView = 20f;
 			cameraManager.gameObject.SetActive(true);
 			Make<GameManager>("GameManager").gameObject.SetActive(true);
 		}

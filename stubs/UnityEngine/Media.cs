@@ -23,9 +23,14 @@ namespace UnityEngine
         public bool isPlaying =>
             playing && clip != null && (loop || Time.time - startTime < clip.length) || Time.time < oneShotsEnd;
 
-        public void Play() { playing = true; startTime = Time.time; }
+        public void Play() { playing = true; startTime = Time.time; Debug.Log("[sound] " + (clip != null ? clip.name : name)); }
         /// <summary>Plays the clip beside whatever is playing; isPlaying holds until it has ended too.</summary>
-        public void PlayOneShot(AudioClip clip) { if (clip != null) oneShotsEnd = Mathf.Max(oneShotsEnd, Time.time + clip.length); }
+        public void PlayOneShot(AudioClip clip)
+        {
+            if (clip == null) return;
+            oneShotsEnd = Mathf.Max(oneShotsEnd, Time.time + clip.length);
+            Debug.Log("[sound] " + clip.name);
+        }
         public void Stop() { playing = false; oneShotsEnd = 0; }
         public void Pause() => playing = false;
     }

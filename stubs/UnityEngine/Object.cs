@@ -39,6 +39,10 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) => EngineLoop.LiveObjects.Where(g => g.activeInHierarchy)
             .SelectMany(g => g.components).FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
 
+        /// <summary>Every component of that type on active scene objects.</summary>
+        public static Object[] FindObjectsOfType(Type type) => EngineLoop.LiveObjects.Where(g => g.activeInHierarchy)
+            .SelectMany(g => g.components).Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static implicit operator bool(Object o) => !IsNull(o);
         /// <summary>A destroyed object compares equal to null, as in Unity.</summary>
