@@ -26,6 +26,7 @@ public class ModeTests
 			Assert.True(Place(GameRun.After(output, UP), "knife")[1] > 600, "the swipe throws the knife up");
 			Assert.Equal(2, Number(GameRun.After(output, "wait 0.3"), "playing_score"));
 			Assert.Equal(3, Number(GameRun.After(output, "wait 2"), "playing_score"));
+			Assert.Equal(3, Number(GameRun.After(output, "wait 2"), "playing_num_best")); // flip's best shows as it is reached
 			Assert.Equal(0, Number(GameRun.After(output, "wait 2.1"), "playing_score"));
 			Assert.Contains("[sound] cut_right", game.Log);
 			Assert.Contains("[sound] cut_wrong", game.Log);
