@@ -43,8 +43,9 @@ public class ScreenTests
 	{
 		using (GameRun game = new GameRun())
 		{
+			File.WriteAllText(Path.Combine(game.DataDir, "prefs.txt"), "i\tST_MAX_SCORE_JUMP\t7\n");
 			string[] screens = Screens(game.Play("tap main_page_right", "tap main_page_right", "tap main_page_right", "tap main_page_right",
-				"tap main_page_left", "tap main_page_green", "back", "back", "tap main_page_modes_target_nomarl", "back"));
+				"tap main_page_left", "tap main_page_green", "back", "back", "tap main_page_modes_fruit_nomarl", "back"));
 			Assert.Contains("main_page_modes_flip_play,", screens[0]);
 			// The arrows change the game behind the menu, wrapping over the four modes both ways.
 			string[] games = screens.Select(screen => Regex.Match(screen, "game: (\\w+)").Groups[1].Value).ToArray();
@@ -54,10 +55,12 @@ public class ScreenTests
 			Assert.Contains("game: JumpGame", screens[6]);
 			Assert.Contains("== MainState ==", screens[8]);
 			Assert.Contains("main_page_modes_flip_nomarl, main_page_modes_fruit_nomarl, main_page_modes_target_nomarl, main_page_modes_jump_play,", screens[8]);
-			// A mode button selects and plays its mode.
+			// A mode button selects and plays its mode, showing that mode's best, not the last one's.
 			Assert.Contains("== PlayingState ==", screens[9]);
-			Assert.Contains("game: ShootFruitsGame", screens[9]);
-			Assert.Contains("main_page_modes_flip_nomarl, main_page_modes_fruit_nomarl, main_page_modes_target_play, main_page_modes_jump_nomarl,", screens[10]);
+			Assert.Contains("game: GameThree", screens[9]);
+			Assert.Contains("playing_num_best: 7", screens[6]);
+			Assert.Contains("playing_num_best: 0", screens[9]);
+			Assert.Contains("main_page_modes_flip_nomarl, main_page_modes_fruit_play, main_page_modes_target_nomarl, main_page_modes_jump_nomarl,", screens[10]);
 		}
 	}
 

@@ -54,12 +54,10 @@ namespace UnityEngine
 
     public class YieldInstruction { }
 
-    /// <summary>A running coroutine; yielding it waits until it has finished.</summary>
+    /// <summary>A running coroutine.</summary>
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        /// <summary>The coroutine that yielded this one; it goes on as soon as this one ends.</summary>
-        internal Coroutine waiter;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Func<bool> ready;
         internal bool done;

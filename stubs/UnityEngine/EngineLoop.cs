@@ -245,8 +245,9 @@ namespace UnityEngine
             foreach (var c in coroutines) if (c.owner == owner) c.done = true;
         }
 
-        /// <summary>Steps the coroutine while its wait is over: a nested IEnumerator runs to its end first;
-        /// null (or any other value) waits for the next frame, WaitForSeconds scaled time, a Coroutine its end.</summary>
+        /// <summary>Steps the coroutine while its wait is over: a nested IEnumerator is stepped at once and runs
+        /// to its end first, then the coroutine goes on in a later frame; null (or any other value) waits for
+        /// the next frame, WaitForSeconds scaled time.</summary>
         static void Resume(Coroutine c)
         {
             while (!c.done)
@@ -261,9 +262,8 @@ namespace UnityEngine
                 if (!more)
                 {
                     c.stack.Pop();
-                    if (c.stack.Count > 0) continue;
+                    if (c.stack.Count > 0) { c.ready = NextFrame(); return; }
                     c.done = true;
-                    if (c.waiter != null) Resume(c.waiter);
                     return;
                 }
                 switch (top.Current)
@@ -273,15 +273,17 @@ namespace UnityEngine
                         float until = Time.time + w.seconds - Step / 1000;
                         c.ready = () => Time.time >= until;
                         break;
-                    case Coroutine other: other.waiter = c; c.ready = () => other.done; break;
                     case AsyncOperation op: c.ready = () => op.isDone; break;
-                    default:
-                        int frame = inFrame ? Time.frameCount : Time.frameCount - 1;
-                        c.ready = () => Time.frameCount > frame;
-                        break;
+                    default: c.ready = NextFrame(); break;
                 }
                 return;
             }
+        }
+
+        static Func<bool> NextFrame()
+        {
+            int frame = inFrame ? Time.frameCount : Time.frameCount - 1;
+            return () => Time.frameCount > frame;
         }
     }
 }

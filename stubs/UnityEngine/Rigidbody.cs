@@ -43,7 +43,6 @@ namespace UnityEngine
 		}
 
 		public void WakeUp() => sleeping = false;
-		public bool IsSleeping() => sleeping;
 
 		internal bool Moves => !isKinematic && !sleeping;
 

@@ -46,7 +46,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -61,7 +60,7 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => pendingKeys.Add(key);
         public static void SetTouch(Vector2 screenPosition, TouchPhase phase) =>
-            pendingTouch = new Touch { fingerId = 0, position = screenPosition, phase = phase };
+            pendingTouch = new Touch { position = screenPosition, phase = phase };
 
         internal static void BeginFrame()
         {
