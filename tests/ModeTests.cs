@@ -92,7 +92,8 @@ public class ModeTests
 	/// <summary>
 	/// Jump mode puts a coin (1 gold) or a chest (8 to 15) between the knife and the next board,
 	/// and the 10th board pays 3 to 9 of its own. The gold each throw brings must match the
-	/// pickups whose sounds it logged: "coin", and "coins_drop" for a chest or that reward.
+	/// pickups whose sounds it logged in flight: "coin", and "coins_drop" for a chest or that
+	/// reward; the knife at rest on its new board, beside the new pickup, collects nothing.
 	/// </summary>
 	[Fact]
 	public void CoinAndChestPickupsAddTheirGold()
@@ -106,7 +107,8 @@ public class ModeTests
 			{
 				string flight = game.Do(Jump(screen));
 				screen = game.Do("wait 1");
-				string[] log = (flight + screen).Split('\n');
+				Assert.DoesNotContain("[sound] coin", screen);
+				string[] log = flight.Split('\n');
 				Assert.Equal(i, Number(screen, "playing_score"));
 				int coin = Array.FindAll(log, line => line.EndsWith("[sound] coin")).Length;
 				int reward = i == 10 ? 1 : 0, chest = Array.FindAll(log, line => line.EndsWith("[sound] coins_drop")).Length - reward;
