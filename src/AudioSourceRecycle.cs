@@ -35,7 +35,7 @@ public class AudioSourceRecycle : AbsRecycle<AudioSourceRecycle.AudioRecycleItem
 	public override void WarmUp()
 	{
 		// Fills the pool up to max with clones parented under this pool.
-		while (this.recycleItems.Count < this.max)
+		while (this.originObj != null && this.recycleItems.Count < this.max)
 		{
 			if (this.originObj != null)
 			{

@@ -8,19 +8,25 @@ public class CameraManager : SingletonScript<CameraManager>
 
     private bool moving = false;
 
+    private int shaking = 0;
+
+    private Vector3 restPosition;
+
     public void Shake(float strength, float time)
     {
-        // Each call starts its own coroutine, so overlapping shakes each restore the position they
-        // captured at their start.
+        // Each call starts its own coroutine; overlapping shakes share the rest position that the
+        // first of them captured, and each ends there.
         StartCoroutine(ShakeC(strength, time));
     }
 
     public IEnumerator ShakeC(float strength, float time)
     {
         float currentTime = 0;
-        // Captured once so jitter never accumulates; the camera always ends exactly here after the
-        // settle phase.
-        Vector3 initPosition = _camera.transform.position;
+        // Captured once, by the first of overlapping shakes, so jitter never accumulates; the
+        // camera always ends exactly here after the settle phase.
+        if (shaking++ == 0)
+            restPosition = _camera.transform.position;
+        Vector3 initPosition = restPosition;
         while (currentTime < time)
         {
             currentTime += Time.deltaTime;
@@ -38,6 +44,7 @@ public class CameraManager : SingletonScript<CameraManager>
             yield return null;
         }
         _camera.transform.position = initPosition;
+        shaking--;
     }
 
     public void MoveTo(Vector3 position, float time)

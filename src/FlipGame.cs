@@ -221,7 +221,7 @@ public class FlipGame : AbsGame
             chestItem._transform.position = position;
             chestMode = Random.Range(6, 12);
         }
-        else if (Singleton<GameContext>.Instance.og_success_count - lastGoldCount > goldMode)
+        else if (Singleton<GameContext>.Instance.og_success_count - lastGoldCount >= goldMode)
         {
             lastGoldCount = Singleton<GameContext>.Instance.og_success_count;
             goldItem.gameObject.SetActiveRecursively(true);

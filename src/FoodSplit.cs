@@ -67,6 +67,7 @@ public class FoodSplit : MonoBehaviour
 		goLeft.rigidbody.angularVelocity = new Vector3(Random.Range(10, 50), Random.Range(10, 50), Random.Range(10, 50));
 		goRight.rigidbody.angularVelocity = new Vector3(Random.Range(10, 50), Random.Range(10, 50), Random.Range(10, 50));
 
+		StopAllCoroutines();
 		StartCoroutine(HideSelfLater(1.1f));
 	}
 

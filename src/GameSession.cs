@@ -22,8 +22,8 @@ public class GameSession : SingletonScript<GameSession>
 
         if (bgTimerItem != null && bgTimerItem.key.Equals(SESSION))
         {
-            // The stored tag is the index of the pending reward; subtracting 1 gives lastIndex.
-            lastIndex = int.Parse(bgTimerItem.tag)-1;
+            // The stored tag is the index of the pending reward, which is lastIndex.
+            lastIndex = int.Parse(bgTimerItem.tag);
         }
         else
         {

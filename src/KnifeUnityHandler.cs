@@ -7,7 +7,7 @@ using jalriNor.Unity;
 
 /// <summary>
 /// Bridges native callbacks (ad close, purchase, server time) into game state. It subscribes in
-/// Start and never unsubscribes.
+/// Start and unsubscribes when destroyed.
 /// </summary>
 public class KnifeUnityHandler : MonoBehaviour
 {
@@ -24,7 +24,9 @@ public class KnifeUnityHandler : MonoBehaviour
 
 	void OnDestroy()
 	{
-		
+		UnityHandler.Instance.onHandle -= OnHandle;
+		UnityHandler.Instance.onPurchaseSuccess -= OnPurchaseSuccess;
+		UnityHandler.Instance.onGetServerTime -= OnGetServerTime;
 	}
     #region UnityHandler
 

@@ -147,7 +147,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
 
     public void Next<T>(params object[] messages)
     {
-        this.Next(((jalriNor.UI.AbsUIManager<NGUIManager>)this).name, messages);
+        this.Next(typeof(T).Name, messages);
     }
 
     public override IUIState GetState(string key)
@@ -181,6 +181,8 @@ public class NGUIManager : AbsUIManager<NGUIManager>
         string str = key;
         if (string.IsNullOrEmpty(str) && ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState != null && ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState != null)
             str = ((jalriNor.UI.AbsUIManager<NGUIManager>)this).CurrentState.LastState.Key();
+        if (string.IsNullOrEmpty(str))
+            return;
         jalriNor.UI.IUIState uiState = this.GetState(str);
         if (uiState == null)
             this.AddState(Activator.CreateInstance(Type.GetType(str)) as jalriNor.Legion.UI.AbsNGUIState);
@@ -192,7 +194,7 @@ public class NGUIManager : AbsUIManager<NGUIManager>
         ((jalriNor.UI.AbsUIManager<NGUIManager>)this).uiStates[((object)nguiState).GetType().Name] = (IUIState)nguiState;
         nguiState.go.transform.parent = this.nguiRootHolder.GetRootTransform();
         nguiState.go.transform.localScale = Vector3.one;
-        nguiState.go.transform.localPosition = Vector3.one;
+        nguiState.go.transform.localPosition = Vector3.zero;
         // New states are parented under the UI root and start inactive until they are navigated
         // to.
         nguiState.Active(false);

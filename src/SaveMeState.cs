@@ -12,6 +12,8 @@ public class SaveMeState : AbsNGUIPanelState
 {
 	public NGUICompHolder uiHolder;
 
+	private int visits = 0;
+
 	public override void Init()
 	{
 		uiHolder = AddCompHolder(new NGUICompHolder("savemepanel", new Vector2(0.5f, 0.5f), new Vector2(1.0f, 1.0f)));
@@ -31,15 +33,16 @@ public class SaveMeState : AbsNGUIPanelState
 
 		// Runs on the Handler object, so the timer keeps going after this panel changes state; the
 		// check after the wait decides whether it still applies.
-		SingletonScript<Handler>.Instance.StartCoroutine(QuitSaveMeC());
+		SingletonScript<Handler>.Instance.StartCoroutine(QuitSaveMeC(++visits));
 	}
 
-	private IEnumerator QuitSaveMeC()
+	private IEnumerator QuitSaveMeC(int visit)
 	{
 		yield return new WaitForSeconds(10);
 
-		// Fails the round only if the player is still on this panel after 10 seconds.
-		if (Singleton<DoodleLegion>.Instance.UICurrent() is SaveMeState)
+		// Fails the round only if the player is still on this panel, in the same visit, after 10
+		// seconds.
+		if (visit == visits && Singleton<DoodleLegion>.Instance.UICurrent() is SaveMeState)
 		{
 			SingletonScript<GameManager>.Instance.Fail();
 			Singleton<DoodleLegion>.Instance.UINext<PlayingState>();

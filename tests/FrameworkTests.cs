@@ -146,6 +146,67 @@ public class FrameworkTests : InProcess
 		Assert.NotNull(pool.Retain());
 		Assert.NotNull(pool.Retain());
 		Assert.Equal(2, pool.recycleItems.Count);
+
+		AudioSourceRecycle sounds = Make<AudioSourceRecycle>("Sounds", p => p.max = 2);
+		System.Threading.Thread warming = new System.Threading.Thread(sounds.WarmUp) { IsBackground = true };
+		warming.Start();
+		Assert.True(warming.Join(5000), "no original: nothing to copy");
+		Assert.Empty(sounds.recycleItems);
+	}
+
+	/// <summary>A panel whose exit tweens (group 888) sit at two depths, beside an enter tween (999).</summary>
+	class Fading : jalriNor.Legion.UI.AbsNGUITweenState
+	{
+		public GameObject panel, enter, deep;
+
+		public override void Init()
+		{
+			panel = new GameObject("panel");
+			enter = new GameObject("enter");
+			deep = new GameObject("deep");
+			enter.transform.parent = deep.transform.parent = panel.transform;
+			Tween(panel, 888, 0.3f);
+			Tween(enter, 999, 0.2f);
+			Tween(deep, 888, 0.5f);
+			AddCompHolder(new jalriNor.Legion.UI.NGUICompHolder { go = panel });
+		}
+
+		static void Tween(GameObject go, int group, float duration)
+		{
+			TweenPosition tween = go.AddComponent<TweenPosition>();
+			tween.tweenGroup = group;
+			tween.duration = duration;
+			tween.enabled = false;
+		}
+
+		public override void Reset(params object[] messages) { }
+		public override void OnClick(GameObject go) { }
+		public override void OnDrag(GameObject go, Vector2 delta) { }
+		public override void OnHover(GameObject go, bool isOver) { }
+		public override void OnPress(GameObject go, bool pressed) { }
+	}
+
+	class Other : Fading { }
+
+	[Fact]
+	public void UIGoesToAStateByTypeAndItsExitTweensOfEveryDepthPlayOutBeforeItHides()
+	{
+		NGUIManager ui = Make<NGUIManager>("NGUIManager");
+		ui.Init();
+		Fading fading = new Fading();
+		ui.AddState(fading);
+		ui.AddState(new Other());
+		ui.Next<Fading>();
+		Assert.Same(fading, ui.CurrentState);
+		Assert.True(fading.panel.activeSelf && fading.enter.GetComponent<TweenPosition>().enabled);
+		EngineLoop.Run(0.3f);
+		ui.Next<Other>();
+		Assert.False(fading.enter.GetComponent<TweenPosition>().enabled); // the enter tween is not played again
+		Assert.True(fading.panel.GetComponent<TweenPosition>().enabled && fading.deep.GetComponent<TweenPosition>().enabled);
+		EngineLoop.Run(0.3f);
+		Assert.True(fading.panel.activeSelf); // the longest exit tween lasts 0.5 s
+		EngineLoop.Run(0.3f);
+		Assert.False(fading.panel.activeSelf);
 	}
 
 	[Fact]

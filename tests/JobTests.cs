@@ -143,6 +143,22 @@ public class JobTests : InProcess
 		Assert.Equal("new", context.Ask<string>(1));
 	}
 
+	[Fact]
+	public void ShakesThatOverlapLeaveTheCameraWhereItWas()
+	{
+		GameObject go = new GameObject("CameraManager");
+		go.transform.position = new Vector3(0f, 1f, -7f);
+		CameraManager manager = go.AddComponent<CameraManager>();
+		manager._camera = go.AddComponent<Camera>();
+		manager.Shake(0.1f, 0.2f);
+		EngineLoop.Run(0.1f);
+		manager.Shake(0.2f, 0.4f); // ends after the first
+		EngineLoop.Run(0.1f);
+		Assert.NotEqual(new Vector3(0f, 1f, -7f), go.transform.position);
+		EngineLoop.Run(1f);
+		Assert.Equal(new Vector3(0f, 1f, -7f), go.transform.position);
+	}
+
 	static Material MaterialOf(ImageEffectBase effect) =>
 		(Material)typeof(ImageEffectBase).GetField("m_Material", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(effect);
 

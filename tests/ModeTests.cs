@@ -132,7 +132,7 @@ public class ModeTests
 			string output = game.Play("tap main_page_green", UP, "wait 2", SIDEWAYS,
 				UP, "wait 2.1", UP, "wait 2.2", UP, "wait 2.3", UP, "wait 2.4", "swipe 100 200 470 201",
 				"tap saveme_save", "swipe 100 200 470 202", "tap saveme_save", "swipe 100 200 470 203",
-				"tap saveme_save", "tap main_page_back", "tap saveme_no",
+				"tap saveme_save", "tap main_page_back", "back", "wait 8.5", "tap saveme_no",
 				"back", "back", "tap main_page_green", UP, "wait 5", UP, "wait 5.1", "swipe 100 200 470 204",
 				"wait 9.5", "wait 0.6");
 			// 3 points: the round ends at once, no panel, no gold.
@@ -147,6 +147,9 @@ public class ModeTests
 			Assert.Contains("== ShopState ==", screen);
 			Assert.Equal(10, Number(screen, "main_page_num_gold"));
 			Assert.Contains("== SaveMeState ==", GameRun.After(output, "tap main_page_back"));
+			// The back key does nothing there, and the earlier visits' timers do not end this one.
+			Assert.Contains("== SaveMeState ==", GameRun.After(output, "wait 8.5"));
+			Assert.DoesNotContain("Exception", game.Log);
 			// "No" ends the round: 12 points pay 1 gold, and the rate panel comes the first time.
 			screen = GameRun.After(output, "tap saveme_no");
 			Assert.Contains("== RateState ==", screen);

@@ -75,6 +75,21 @@ public class RuleTests : InProcess
 	}
 
 	[Fact]
+	public void TimedGiftAfterARestartPaysTheStepItWasArmedFor()
+	{
+		// The saved timer is read before the first frame could post it.
+		TimeProvider time = new GameObject("TimeProvider").AddComponent<TimeProvider>();
+		time.SetBgTimer(new TimeProvider.BgTimer { key = GameSession.SESSION, time = System.DateTime.UtcNow.AddMinutes(-1), tag = "1" });
+		jalriNor.Cs.Singleton<jalriNor.Cs.DoodleLegion>.Instance.Get<jalriNor.Legion.Routers.IRouter>().RegisterProvider("PROVIDER_TIME", time);
+		GameSession session = new GameObject("GameSession").AddComponent<GameSession>();
+		session.Init();
+		Assert.True(session.IsAvaible());
+		Assert.Equal(20, session.Reward().count); // the second step
+		Assert.Equal(70, Gold());
+		Assert.Equal("2", session.bgTimerItem.tag);
+	}
+
+	[Fact]
 	public void DailyFollowsTheServerDays()
 	{
 		Daily daily = new Daily();

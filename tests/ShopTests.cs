@@ -20,6 +20,11 @@ public class ShopTests : InProcess
 		player.Command("tap shop_price2/shop_buybutton", out error);
 		Assert.Null(error);
 		Assert.Contains("main_page_num_gold: 50\n", player.Screen());
+		// A reload of the purchase listener leaves one listening: the pack below pays once.
+		UnityEngine.GameObject handlers = jalriNor.Unity.UnityHandler.Instance.gameObject;
+		UnityEngine.Object.Destroy(handlers.GetComponent<KnifeUnityHandler>());
+		handlers.AddComponent<KnifeUnityHandler>();
+		UnityEngine.EngineLoop.Frame();
 		try
 		{
 			DoodlePlatform.SetBillingPaysForTests(true);

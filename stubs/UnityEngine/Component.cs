@@ -50,6 +50,8 @@ namespace UnityEngine
 
         /// <summary>Runs the routine at once up to its first yield, then once a frame after Update.</summary>
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine);
+
+        public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
     }
 
     public class YieldInstruction { }

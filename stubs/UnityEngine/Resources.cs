@@ -76,7 +76,14 @@ namespace UnityEngine
 				int depth = indent / 2, end = body.IndexOf("  ", StringComparison.Ordinal);
 				GameObject go = GameObject.CreateTemplate(end < 0 ? body : body.Substring(0, end));
 				if (depth == 0) root = go;
-				else go.transform.parent = open[depth - 1].transform;
+				else
+				{
+					// As in a Unity prefab the pose is local: without @pos/@euler/@scale a child sits on its parent.
+					go.transform.parent = open[depth - 1].transform;
+					go.transform.localPosition = Vector3.zero;
+					go.transform.localRotation = Quaternion.identity;
+					go.transform.localScale = Vector3.one;
+				}
 				open.RemoveRange(depth, open.Count - depth);
 				open.Add(go);
 				if (end >= 0) foreach (string item in Split(body.Substring(end), ' ')) Item(go, item);

@@ -111,13 +111,14 @@ namespace jalriNor.Legion.UI
 			{
 				this.nguiCompHolders.Remove(compHolder);
 				compHolder.go.transform.parent = null;
-				BoxCollider[] componentsInChildren = compHolder.go.GetComponentsInChildren<BoxCollider>();
+				NGUIClick[] componentsInChildren = compHolder.go.GetComponentsInChildren<NGUIClick>();
 				for (int i = 0; i < componentsInChildren.Length; i++)
 				{
-					GameObject gameObject = componentsInChildren[i].gameObject;
-					UIEventListener.Get(gameObject).onClick -= new UIEventListener.VoidDelegate(this.OnClick);
-					UIEventListener.Get(gameObject).onDrag -= new UIEventListener.VectorDelegate(this.OnDrag);
-					UIEventListener.Get(gameObject).onPress -= new UIEventListener.BoolDelegate(this.OnPress);
+					NGUIClick click = componentsInChildren[i];
+					click.onOriginClick -= new UIEventListener.VoidDelegate(this.OnClick);
+					click.onDrag -= new UIEventListener.VectorDelegate(this.OnDrag);
+					click.onPress -= new UIEventListener.BoolDelegate(this.OnPress);
+					click.onHover -= new UIEventListener.BoolDelegate(this.OnHover);
 				}
 			}
 		}

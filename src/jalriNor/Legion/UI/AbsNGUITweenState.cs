@@ -92,9 +92,10 @@ namespace jalriNor.Legion.UI
 					if (uITweener != null && uITweener.tweenGroup == 888)
 					{
 						uITweener.PlayForward();
+						max = Mathf.Max(max, uITweener.duration);
 					}
-					this.TweenerPlayForward(child);
 				}
+				this.TweenerPlayReverse(child, ref max);
 			}
 		}
 	}
