@@ -37,13 +37,10 @@ public class AudioSourceRecycle : AbsRecycle<AudioSourceRecycle.AudioRecycleItem
 		// Fills the pool up to max with clones parented under this pool.
 		while (this.originObj != null && this.recycleItems.Count < this.max)
 		{
-			if (this.originObj != null)
-			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.originObj) as GameObject;
-				gameObject.transform.parent = base.transform;
-				AbsRecycleItem absRecycleItem = this.NewRecycleItem(gameObject);
-				this.recycleItems.Add(absRecycleItem as AudioSourceRecycle.AudioRecycleItem);
-			}
+			GameObject gameObject = UnityEngine.Object.Instantiate(this.originObj) as GameObject;
+			gameObject.transform.parent = base.transform;
+			AbsRecycleItem absRecycleItem = this.NewRecycleItem(gameObject);
+			this.recycleItems.Add(absRecycleItem as AudioSourceRecycle.AudioRecycleItem);
 		}
 	}
 
